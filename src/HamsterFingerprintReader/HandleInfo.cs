@@ -1,6 +1,9 @@
 using System;
+using SecuGen.FDxSDKPro.Windows;
 
 namespace HamsterFingerprintReader {
+    public delegate void WndProcEventHandler(object sender, EventArgs e);
+
     /// <summary>
     /// Process-wide holder of the window handle used by EnableAutoOnEvent and of the current
     /// MainViewModel. The Instance setter allows replacing it.
@@ -17,6 +20,16 @@ namespace HamsterFingerprintReader {
         public event WndProcEventHandler HandleCalled;
         protected virtual void OnHandleCalled(EventArgs e) {
             if (HandleCalled != null) { HandleCalled(this, e); }
+        }
+
+        /// <summary>
+        /// The window's message hook (HwndSourceHook): the SDK's finger-on message raises HandleCalled.
+        /// </summary>
+        public IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) {
+            if (msg == (int) SGFPMMessages.DEV_AUTOONEVENT && wParam.ToInt32() == (int) SGFPMAutoOnEvent.FINGER_ON) {
+                OnHandleCalled(EventArgs.Empty);
+            }
+            return IntPtr.Zero;
         }
     }
 }

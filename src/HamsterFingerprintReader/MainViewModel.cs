@@ -145,6 +145,8 @@ namespace HamsterFingerprintReader {
             try {
                 // Registers this view model in HandleInfo before the device is touched.
                 HandleInfo.Instance.MainViewModel = this;
+                // The scanner's finger-on message, through the window's hook, captures.
+                HandleInfo.Instance.HandleCalled += (sender, e) => CaptureCommand.Execute(null);
                 _hamsterModel = new HamsterWrapper();
                 // Subscribes before InitializeDevice so errors it reports reach Status and Error.
                 _hamsterModel.PropertyChanged += HamsterModelPropertyChanged;
