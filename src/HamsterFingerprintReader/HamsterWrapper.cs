@@ -83,7 +83,7 @@ namespace HamsterFingerprintReader {
             ClearStatus();
             // One byte per pixel, so a 260 x 300 sensor gives a 78,000-byte buffer.
             var buffer = new byte[(_imageWidth) * (_imageHeight)];
-            var result = 0;
+            var result = (int) SGFPMError.ERROR_DEVICE_NOT_FOUND;
             if (_deviceOpened) {
                 result = _manager.GetImage(buffer); 
             }

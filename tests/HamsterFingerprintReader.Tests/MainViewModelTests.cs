@@ -51,11 +51,14 @@ namespace HamsterFingerprintReader.Tests {
         }
 
         [Fact]
-        public void WithNoDeviceSubmitCantExecute() {
+        public void WithNoDeviceSubmitCantExecuteAndCaptureTellsWhy() {
             var viewModel = new MainViewModel();
             Assert.True(viewModel.Error);
             Assert.Equal(ErrorConsts.GetErrorString((int) SGFPMError.ERROR_DEVICE_NOT_FOUND), viewModel.Status);
             Assert.False(viewModel.SubmitCommand.CanExecute(null));
+            viewModel.CaptureCommand.Execute(null);
+            Assert.Equal(ErrorConsts.GetErrorString((int) SGFPMError.ERROR_DEVICE_NOT_FOUND), viewModel.Status);
+            Assert.Null(viewModel.Fingerprint.Image);
         }
 
         [Fact]
