@@ -82,7 +82,7 @@ namespace HamsterFingerprintReader {
         public void GenerateImage() {
             ClearStatus();
             // One byte per pixel, so a 260 x 300 sensor gives a 78,000-byte buffer.
-            var buffer = new byte[(_imageWidth) * (_imageHeight)];
+            var buffer = new byte[_imageWidth * _imageHeight];
             var result = (int) SGFPMError.ERROR_DEVICE_NOT_FOUND;
             if (_deviceOpened) {
                 result = _manager.GetImage(buffer); 
@@ -177,7 +177,7 @@ namespace HamsterFingerprintReader {
             var image = new Bitmap(_imageWidth, _imageHeight);
             for (var i = 0; i < image.Width; i++) {
                 for (var j = 0; j < image.Height; j++) {
-                    var pixel = (int)(imgData[j * _imageWidth + i]);
+                    var pixel = imgData[j * _imageWidth + i];
                     image.SetPixel(i, j, Color.FromArgb(pixel, pixel, pixel));
                 }
             }
